@@ -11,8 +11,6 @@ namespace Gidget.Enrichers
     /// </summary>
     public class GidgetConfigNameEnricher : ILogEventEnricher
     {
-        LogEventProperty _cachedProperty;
-
         public const string PropertyName = "GidgetConfigName";
 
         public void Enrich(LogEvent logEvent, ILogEventPropertyFactory propertyFactory)
@@ -22,9 +20,8 @@ namespace Gidget.Enrichers
 
         LogEventProperty GetLogEventProperty(ILogEventPropertyFactory propertyFactory)
         {
-            // The property is built once per enricher, so later changes to the variable are not
-            // picked up.
-            return _cachedProperty ?? (_cachedProperty = CreateProperty(propertyFactory));
+            // Built for every event, so each carries the variable's value at that time.
+            return CreateProperty(propertyFactory);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
