@@ -28,14 +28,17 @@ namespace Gidget
         public List<GidgetLocation> GidgetLocations { get; set; } = new List<GidgetLocation>();
 
         /// <summary>
-        /// Every new instance starts with one default widget and one default location, so both
-        /// lists are never empty after construction.
+        /// With includeDefaults a new instance starts with one default widget and one default
+        /// location; without it both lists start empty, so a loaded file adds no extra items.
         /// </summary>
         public GidgetConfig(bool includeDefaults=false)
             : base()
         {
-            Gidgets.Add(new Gidget());
-            GidgetLocations.Add(new GidgetLocation());
+            if (includeDefaults)
+            {
+                Gidgets.Add(new Gidget());
+                GidgetLocations.Add(new GidgetLocation());
+            }
         }
 
         public GidgetConfig Clone()
