@@ -12,5 +12,14 @@ namespace Gidget.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.pushover.net/1/messages.json")]
+        public string PushoverApiUrl {
+            get {
+                return ((string)(this["PushoverApiUrl"]));
+            }
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Net;
-using Gidget.Shared.Models;
+using Gidget.Properties;
 
 namespace Gidget.Services
 {
@@ -39,7 +39,7 @@ namespace Gidget.Services
                         {"message", message}
                     };
                     using (var client = new WebClient())
-                        client.UploadValues("https://api.pushover.net/1/messages.json", values);
+                        client.UploadValues(Settings.Default.PushoverApiUrl, values);
                 }
             }
             catch (Exception)
