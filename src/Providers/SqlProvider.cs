@@ -5,8 +5,6 @@ using System.Text.RegularExpressions;
 
 namespace Gidget.Providers
 {
-    using Gidget.Models;
-
     public class SqlProvider
     {
         public string Process(Gidget gidget, Func<string,string,string,object,bool> evaluatePushoverCriteria, Action<string, string> sendPushoverNotification)
