@@ -66,8 +66,6 @@ namespace Gidget
             // GidgetConfigForm
             // 
             this.AcceptButton = this.saveBtn;
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cancelBtn;
             this.ClientSize = new System.Drawing.Size(424, 453);
             this.Controls.Add(this.cancelBtn);
