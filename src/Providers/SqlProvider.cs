@@ -33,9 +33,9 @@ namespace Gidget.Providers
                         // Values are formatted with thousands separators and no decimals, so
                         // 12345.6 becomes "12,346" in the current culture.
                         pushoverMessage =  pushoverMessage?.Replace("{"+match.Value+"}", string.Format("{0:N0}", columnValue));
-                        // Criteria are checked once per token, so one matching token is enough to
-                        // send the notification.
-                        if (evaluatePushoverCriteria(gidget.PushoverCriteria.Token, gidget.PushoverCriteria.Operator, gidget.PushoverCriteria.Value, columnValue))
+                        // Criteria are checked on the value of the token that PushoverCriteria.Token
+                        // names only.
+                        if (match.Value == gidget.PushoverCriteria.Token && evaluatePushoverCriteria(gidget.PushoverCriteria.Token, gidget.PushoverCriteria.Operator, gidget.PushoverCriteria.Value, columnValue))
                             criteriaMet = true;
                     }
                     formatString = formatString.Replace("{"+match.Value+"}", string.Format("{0:N0}", columnValue));
