@@ -28,17 +28,14 @@ namespace Gidget
         public List<GidgetLocation> GidgetLocations { get; set; } = new List<GidgetLocation>();
 
         /// <summary>
-        /// With includeDefaults a new instance starts with one default widget and one default
-        /// location; without it both lists start empty, so a loaded file adds no extra items.
+        /// Every new instance starts with one default widget and one default location, so both
+        /// lists are never empty after construction.
         /// </summary>
         public GidgetConfig(bool includeDefaults=false)
             : base()
         {
-            if (includeDefaults)
-            {
-                Gidgets.Add(new Gidget());
-                GidgetLocations.Add(new GidgetLocation());
-            }
+            Gidgets.Add(new Gidget());
+            GidgetLocations.Add(new GidgetLocation());
         }
 
         public GidgetConfig Clone()
