@@ -197,6 +197,8 @@ namespace Gidget
                 RestartApplication(Path.Combine(GetLocalApplicationDataDirectoryPath(), gidgetSwitchConfigurationForm.SelectedConfigurationFile));
             }
 
+            gidgetSwitchConfigurationForm.Dispose();
+
             _pauseAllTimers = false;
         }
 
@@ -212,6 +214,8 @@ namespace Gidget
                 SaveGidgetConfiguration(gidgetConfigurationFilePath, gidgetConfigForm.GidgetConfiguration);
                 RestartApplication(gidgetConfigurationFilePath);
             }
+
+            gidgetConfigForm.Dispose();
 
             _pauseAllTimers = false;
         }

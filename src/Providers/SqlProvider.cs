@@ -58,7 +58,7 @@ namespace Gidget.Providers
                 if (!int.TryParse(substitutionParameter,out columnIndex))
                 {
                     //no column index supplied but a column name
-                    return dr[substitutionParameter] ?? dr["result"];
+                    return dr.Table.Columns.Contains(substitutionParameter) && !dr.IsNull(substitutionParameter) ? dr[substitutionParameter] : dr["result"];
                 }
                 else
                 {
@@ -67,8 +67,8 @@ namespace Gidget.Providers
             }
             catch (Exception)
             {
-                // An unknown column or out-of-range index yields null, which is formatted as an
-                // empty string.
+                // An out-of-range index, or an unknown or null column with no result column, yields
+                // null, which is formatted as an empty string.
                 return null;
             }
         }
