@@ -12,20 +12,20 @@ namespace Gidget.Providers
             using (var connection = new SqlConnection(gidget.ConnectionString))
             {
                 connection.Open();
-                var dataSet = new DataTable();
+                var dataTable = new DataTable();
                 // Only the first row of the result is used; an empty result makes Rows[0] throw.
-                var da = new SqlDataAdapter(new SqlCommand(gidget.SqlQuery, connection));
-                da.Fill(dataSet);
-                var row = dataSet.Rows[0];
+                var dataAdapter = new SqlDataAdapter(new SqlCommand(gidget.SqlQuery, connection));
+                dataAdapter.Fill(dataTable);
+                var row = dataTable.Rows[0];
                 connection.Close();
 
                 // Each {token} in the format string is a column index or column name, e.g. "{0} of
                 // {Total}" yields "0" and "Total".
-                var i = Regex.Matches(gidget.FormatString, @"(?<={).*?(?=})");
+                var tokenMatches = Regex.Matches(gidget.FormatString, @"(?<={).*?(?=})");
                 var formatString = gidget.FormatString;
                 var pushoverMessage = gidget.PushoverCriteria.Message;
                 var criteriaMet = false;
-                foreach (Match match in i)
+                foreach (Match match in tokenMatches)
                 {
                     var columnValue = GetColumnValueFromDataRow(row, match.Value);
                     if (evaluatePushoverCriteria != null)
