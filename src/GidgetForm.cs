@@ -122,7 +122,7 @@ namespace Gidget
             catch (Exception e)
             {
                 MessageBox.Show(
-                    @"General Exception Encountered" + @": " + e.Message + @".",
+                    @"General Exception Encountered: " + e.Message + @".",
                     @"Gidget Error",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -148,13 +148,12 @@ namespace Gidget
 
         private string GetGoogleCloudJsonKey()
         {
-            string json = Encoding.Default.GetString(Resources.gidget_765c3edaf6d1);
-            return json;
+            return Encoding.Default.GetString(Resources.gidget_765c3edaf6d1);
         }
 
         private Serilog.Sinks.GoogleCloudLogging.GoogleCloudLoggingSinkOptions GetCloudLoggingSinkOptions()
         {
-            var options = new Serilog.Sinks.GoogleCloudLogging.GoogleCloudLoggingSinkOptions
+            return new Serilog.Sinks.GoogleCloudLogging.GoogleCloudLoggingSinkOptions
             {
                 ProjectId = @"YOUR_GCP_PROJECT_ID",
                 ResourceType = @"global",
@@ -162,8 +161,6 @@ namespace Gidget
                 LogName = @"Gidget",
                 GoogleCredentialJson = GetGoogleCloudJsonKey()
             };
-
-            return options;
         }
 
         private void InitializeLogger()

@@ -32,8 +32,7 @@ namespace Gidget.Enrichers
         [MethodImpl(MethodImplOptions.NoInlining)]
         static LogEventProperty CreateProperty(ILogEventPropertyFactory propertyFactory)
         {
-            var instanceId = InstanceId;
-            return propertyFactory.CreateProperty(PropertyName, instanceId);
+            return propertyFactory.CreateProperty(PropertyName, InstanceId);
         }
     }
 }
