@@ -96,7 +96,7 @@ namespace Gidget
                 gidgetNotifyIcon.ContextMenuStrip.Items.Add(
                     "Restart",
                     Resources.restart,
-                    ResetMenuItemOnClick);
+                    RestartMenuItemOnClick);
 
                 gidgetNotifyIcon.ContextMenuStrip.Items.Add(
                     "Exit",
@@ -176,7 +176,7 @@ namespace Gidget
             Log.Information("Logger Initialized");
         }
         
-        private void ResetMenuItemOnClick(object sender, EventArgs e)
+        private void RestartMenuItemOnClick(object sender, EventArgs e)
         {
             Log.Information(@"Restarting Application");
             RestartApplication();
