@@ -17,10 +17,10 @@ namespace Gidget
             foreach (string jsonFilePath in Directory.GetFiles(applicationDirectoryPath, "*.json"))
             {
                 string jsonFileName = Path.GetFileName(jsonFilePath);
-                configurationListBox.Items.Add(Path.GetFileName(jsonFilePath));
+                configurationListBox.Items.Add(jsonFileName);
                 if (jsonFileName == selectedConfigurationFile)
                 {
-                    configurationListBox.Text = Path.GetFileName(currentConfigurationFilePath);
+                    configurationListBox.Text = selectedConfigurationFile;
                 }
             }
         }
