@@ -32,7 +32,6 @@ namespace Gidget
         /// lists are never empty after construction.
         /// </summary>
         public GidgetConfig(bool includeDefaults=false)
-            : base()
         {
             Gidgets.Add(new Gidget());
             GidgetLocations.Add(new GidgetLocation());
@@ -86,9 +85,9 @@ namespace Gidget
             }
             else
             {
-                var results = new GidgetLocation();
-                GidgetLocations.Add(results);
-                return results;
+                var newLocation = new GidgetLocation();
+                GidgetLocations.Add(newLocation);
+                return newLocation;
             }
         }
     }
